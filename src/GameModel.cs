@@ -1,0 +1,6 @@
+public enum GameModel
+{
+    LEVEL,
+    ENDLESS,
+    TIME_ATTACK
+}
