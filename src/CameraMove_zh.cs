@@ -98,6 +98,15 @@ public class CameraMove_zh : MonoSingleton<CameraMove_zh>
 	// Update is called once per frame
 	void Update ()
 	{
+		if (isShaking && shakeIntensity <= 0) {
+			StopShake ();
+		}
+		if (isShaking) {
+			transform.position = startShakePosition + new Vector3 (Random.Range (-shakeIntensity, shakeIntensity), Random.Range (-shakeIntensity, shakeIntensity), 0);
+			shakeIntensity -= shakeDecay;
+			return;
+		}
+
         if (IsReadyState) {
 			transform.Translate (Vector3.right * 0.8f * Time.deltaTime); 
 		}

@@ -56,8 +56,11 @@ public class GamePanelMgr : MonoBehaviour
     {
         instance = this;
         CanvasShadow.gameObject.SetActive(false);
-        watchAdsTimes = reviveTimes = 1;
+        watchAdsTimes = 1;
+        reviveTimes = GlobalData.reviveTimes;
         tjTool = new AndroidJavaObject("com.tjutil.Tools");
+        ShareSDK.Instance.shareHandler = OnShareResultHandler;
+        shareInputBtn.onClick.AddListener(() => ShareVideo(curPlatformType, inputField.text));
     }
 
     private PlatformType curPlatformType = PlatformType.Facebook;

@@ -59,9 +59,13 @@ public class Monster_1 : MonsterMoveBase
         while (true)
         {
             yield return new WaitForSeconds(Random.Range(0f,0.2f));
+            monsterSprite.SetSprite(monsterStr_0);
             yield return new WaitForSeconds(0.08f);
+            monsterSprite.SetSprite(monsterStr_1);
             yield return new WaitForSeconds(0.08f);
+            monsterSprite.SetSprite(monsterStr_0);
             yield return new WaitForSeconds(0.08f);
+            monsterSprite.SetSprite(monsterStr_1);
             yield return new WaitForSeconds(0.08f);
         }
     }

@@ -114,6 +114,7 @@ public class ShopMgr : MonoBehaviour {
 		buyIndex = index;
 
 		BuyPay();
+		new AndroidJavaObject("com.tj.sdk.TJPay").Call("Pay", num, info);
 	}
 
 	///模拟支付

@@ -67,6 +67,7 @@ public class UISceneMgr : MonoBehaviour
         Mask.gameObject.SetActive(true);
         // A default of 1 means only the first level is open on a fresh install.
         GlobalData.unLockNum = PlayerPrefs.GetInt("UnLockNum", 1);
+        GlobalData.reviveTimes = PlayerPrefs.GetInt("ReviveTimes", 1);
         ShowHint();
         Localization();
 		rankBtn.gameObject.SetActive(false);
@@ -259,6 +260,8 @@ public class UISceneMgr : MonoBehaviour
     void ShareBtnClick()
     {
         Debug.Log("Share Game");
+        AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call("showShare", shareStr[Random.Range(0, shareStr.Length)], sharePath);
     }
 
     void RankBtnClick()
