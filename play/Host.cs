@@ -37,7 +37,7 @@ public static class Host
         Engine.Frame(FrameTime);
     }
 
-    static string Pcm()
+    public static string Pcm()
     {
         StringBuilder hex = new StringBuilder(2048 * 4);
         for (int i = 0; i < 2048; i++, pcmSample++)

@@ -272,6 +272,7 @@ namespace UnityStub
             try
             {
                 copy = CopyTree(original, null, map);
+                copy.name = original.name + "(Clone)";
                 foreach (KeyValuePair<Object, Object> pair in map.ToArray())
                     if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             }

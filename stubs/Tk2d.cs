@@ -30,12 +30,25 @@ public class tk2dUIItem : MonoBehaviour
     /// <summary>The host's click: press, release, click. Returns false when the item ignores it.</summary>
     public bool Click()
     {
-        if (!isActiveAndEnabled) return false;
-        if (OnDown != null) OnDown();
-        if (OnUp != null) OnUp();
+        if (!Down()) return false;
+        Up();
         if (OnClick != null) OnClick();
         if (OnClickUIItem != null) OnClickUIItem(this);
         return true;
+    }
+
+    /// <summary>The host's finger goes down on the item.</summary>
+    public bool Down()
+    {
+        if (!isActiveAndEnabled) return false;
+        if (OnDown != null) OnDown();
+        return true;
+    }
+
+    /// <summary>The host's finger lifts.</summary>
+    public void Up()
+    {
+        if (OnUp != null) OnUp();
     }
 }
 
