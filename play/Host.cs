@@ -72,7 +72,7 @@ public static class Host
                 if (arg == "on") Engine.Broadcast("OnApplicationFocus", true);
                 break;
             case "homekey": Engine.Broadcast("TJHomeWatcherReceiver_OnReceive", arg); break;
-            case "adcallback": Engine.Broadcast("TJFacebookAD_OnADCallBack", arg); break;
+            case "adcallback": Engine.Broadcast("TJFacebookAD_OnADCallBack", (arg + " " + rest).Trim()); break;
             case "ad" when arg == "watched" || arg == "closed" || arg == "none":
                 Vungle.adAvailable = arg != "none";
                 Vungle.watchedToEnd = arg == "watched";

@@ -70,11 +70,11 @@ public static class Scenes
     {
         GameObject hero = Obj("Hero", null, typeof(HeroCtrl), typeof(CharacterController), typeof(BoxCollider));
         hero.tag = "Player";
-        Box(hero, 0.6f, 1f, null);
+        Box(hero, 0.5f, 1f, null);
         hero.GetComponent<BoxCollider>().isTrigger = false;
         Collider controller = hero.GetComponent<CharacterController>();
         controller.center = new Vector3(0, 0.5f, 0);
-        controller.size = new Vector3(0.6f, 1f, 1f);
+        controller.size = new Vector3(0.5f, 1f, 1f);
         GameObject head = Obj("Head", hero.transform, typeof(HeroTrigger));
         Box(head, 0.4f, 0.2f, null).GetComponent<BoxCollider>().center = new Vector3(0, 0.9f, 0);
         Wire(hero.GetComponent<HeroCtrl>());
@@ -143,7 +143,7 @@ public static class Scenes
         thrower.EndX = 30;
         thrower.Interval = 2;
         thrower.Speed = 2;
-        Box(Place(map, "Finish", 38, 0, typeof(tk2dSprite)), 0.5f, 3f, "Finish");
+        Box(Place(map, "Finish", 38, 0, typeof(tk2dSprite)), 0.4f, 3f, "Finish");
         return map;
     }
 
