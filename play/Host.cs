@@ -64,7 +64,7 @@ public static class Host
             case "tap": Engine.Tap(); break;
             case "click": Click(arg); break;
             case "press": Press(arg, rest); break;
-            case "type": Press(arg, null, rest); break;
+            case "type": TypeInto(arg, rest); break;
             case "voice" when numeric: Engine.voice = number; break;
             case "focus" when arg == "on" || arg == "off":
                 if (arg == "off") Engine.Broadcast("OnApplicationFocus", false);
@@ -96,19 +96,23 @@ public static class Host
     }
 
     /// <summary>Calls a public method without arguments on the object's scripts, as a UI Button wired
-    /// in the scene does; with no method, types the text into the object's InputField.</summary>
-    static void Press(string name, string method, string text = null)
+    /// in the scene does.</summary>
+    static void Press(string name, string method)
+    {
+        GameObject go = GameObject.Find(name);
+        var calls = (go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
+            .Select(s => new { script = s, call = s.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null) })
+            .Where(c => c.call != null).ToArray();
+        if (calls.Length == 0) Console.WriteLine("no active object " + name + " with " + method);
+        foreach (var c in calls) Engine.Guard(() => c.call.Invoke(c.script, null));
+    }
+
+    static void TypeInto(string name, string text)
     {
         GameObject go = GameObject.Find(name);
         InputField field = go == null ? null : go.GetComponent<InputField>();
-        if (method == null && field != null) { field.text = text; return; }
-        MethodInfo[] calls = go == null || method == null ? new MethodInfo[0] : go.GetComponents<MonoBehaviour>()
-            .Select(s => s.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null))
-            .ToArray();
-        if (calls.All(m => m == null)) Console.WriteLine("no active object " + name + (method == null ? " with an input field" : " with " + method));
-        MonoBehaviour[] scripts = go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>();
-        for (int i = 0; i < calls.Length; i++)
-            if (calls[i] != null) { MethodInfo m = calls[i]; MonoBehaviour s = scripts[i]; Engine.Guard(() => m.Invoke(s, null)); }
+        if (field == null) Console.WriteLine("no active input field " + name);
+        else field.text = text;
     }
 
     /// <summary>Prints the screen: the hero, then every active object that shows something.</summary>

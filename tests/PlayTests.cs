@@ -122,6 +122,8 @@ public class PlayTests : GameTest
         Assert.DoesNotContain("ShowInterstitial", Out);
         Singleton<GameEvent>.Instance.overRun();
         Assert.Contains("java: com.tj.sdk.TJFacebookAD.ShowInterstitial(id", Out);
+        Run("click overBackAdBtn", "wait 2");
+        Assert.Equal("UIScene", Engine.scene);
     }
 
     // Job 7: first-play tutorial
