@@ -97,7 +97,9 @@ public static class Scenes
             " overobj: overProgerssText; finishobj: finishTimeText finishTimeShadowText; ShareInputPanel: inputField shareInputBtn");
         Hide(panels, "revivePanel overPanel ShareVideoPanel ShareInputPanel");
         Wire(Obj("GameUICtrl", null, typeof(GameUICtrl)).GetComponent<GameUICtrl>());
-        Wire(Obj("GameCanvas", null, typeof(GameCanvas)).GetComponent<GameCanvas>());
+        GameObject canvas = Obj("GameCanvas", null, typeof(GameCanvas));
+        Wire(canvas.GetComponent<GameCanvas>());
+        Hide(canvas, "recImg");
         Wire(Obj("Hint", null, typeof(Hint)).GetComponent<Hint>());
         Wire(Obj("PromitPanel", null, typeof(PromitPanel)).GetComponent<PromitPanel>());
         GameObject pause = Obj("PauseMono", null, typeof(PauseMono));
