@@ -1,12 +1,11 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject / AndroidJavaClass): each call is logged as
 // `java: Class.method(args)`. The billing side answers a pay request unpaid: OnPayResult("1") to the
 // TjSdk object in the next frame; only a test may set payAnswer to "0".
-using System;
 using UnityStub;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static string payAnswer = "1";
         readonly string className;
@@ -28,8 +27,6 @@ namespace UnityEngine
         {
             return (FieldType)(object)new AndroidJavaObject(className + "." + fieldName);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

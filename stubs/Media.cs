@@ -83,14 +83,13 @@ namespace UnityEngine
     public struct WebCamDevice
     {
         public string name { get; internal set; }
-        public bool isFrontFacing { get; internal set; }
     }
 
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices
         {
-            get { return new[] { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front", isFrontFacing = true } }; }
+            get { return new[] { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front" } }; }
         }
 
         public string deviceName { get; private set; }

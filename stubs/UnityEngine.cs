@@ -248,6 +248,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
     }
 
+    /// <summary>Writes to standard output; a line over 200 characters is cut short, so that the
+    /// recorder's hex sound buffers don't flood the host's output.</summary>
     public static class Debug
     {
         public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
@@ -257,7 +259,6 @@ namespace UnityEngine
     {
         public static bool runInBackground;
         public static RuntimePlatform platform { get { return Engine.platform; } }
-        public static string loadedLevelName { get { return Engine.scene; } }
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
         public static void Quit() { Engine.quit = true; }
     }
