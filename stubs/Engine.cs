@@ -194,7 +194,17 @@ namespace UnityStub
             Behaviour b = c as Behaviour;
             if (suspended > 0 || b == null || c.destroyed || !c.gameObject.activeInHierarchy) return;
             if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
-            if (b.enabled && !b.enabledCalled && !c.destroyed && c.gameObject.activeInHierarchy) { b.enabledCalled = true; Send(b, "OnEnable"); }
+            if (b.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Enable(b);
+        }
+
+        static void Enable(Behaviour b)
+        {
+            if (!b.enabledCalled) { b.enabledCalled = true; Send(b, "OnEnable"); }
+        }
+
+        static void Disable(Behaviour b)
+        {
+            if (b.enabledCalled) { b.enabledCalled = false; Send(b, "OnDisable"); }
         }
 
         internal static void Activate(GameObject go)
@@ -212,7 +222,7 @@ namespace UnityStub
         {
             foreach (Behaviour b in go.components.OfType<Behaviour>().ToArray())
             {
-                if (b.enabledCalled) { b.enabledCalled = false; Send(b, "OnDisable"); }
+                Disable(b);
                 StopRoutines(b, null);
             }
             foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
@@ -227,8 +237,7 @@ namespace UnityStub
         internal static void EnabledChanged(Behaviour b)
         {
             if (suspended > 0 || !b.awoken || !b.gameObject.activeInHierarchy) return;
-            if (b.enabled && !b.enabledCalled) { b.enabledCalled = true; Send(b, "OnEnable"); }
-            else if (!b.enabled && b.enabledCalled) { b.enabledCalled = false; Send(b, "OnDisable"); }
+            if (b.enabled) Enable(b); else Disable(b);
         }
 
         internal static void Destroy(Object o)
@@ -255,7 +264,7 @@ namespace UnityStub
             Behaviour b = c as Behaviour;
             if (b != null)
             {
-                if (b.enabledCalled) { b.enabledCalled = false; Send(b, "OnDisable"); }
+                Disable(b);
                 if (b.awoken) Send(b, "OnDestroy");
                 StopRoutines(b, null);
             }
