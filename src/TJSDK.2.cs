@@ -31,7 +31,7 @@ public class TJSDK : MonoBehaviour
 	            break;
             case RuntimePlatform.Android:
 	            // Android only: a home-key or activity-switch event sets onHome, which makes
-	            // resuming show an interstitial.
+	            // the next resume show an interstitial.
 	            TJHomeWatcherReceiver.OnHomekey += delegate
 	            {
 	                onHome = true;
@@ -53,6 +53,7 @@ public class TJSDK : MonoBehaviour
         {
             if (onHome)
             {
+                onHome = false;
                 ShowInterstitial(null);
             }
         }

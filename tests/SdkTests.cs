@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStub;
 using Xunit;
@@ -14,9 +15,11 @@ public class SdkTests : GameTest
         foreach (string start in new[] { "umeng: start", "vungle: init", "TJHomeWatcherReceiver.Init()", "TJBatmobi.Init(", "TJBusinessReceiver.Init()", "TJGooglePlay.Init()" })
             Assert.Contains(start, Out);
         Assert.DoesNotContain("ShowInterstitial", Out);
-        Run("homekey Homekey", "focus off", "focus on");
+        Run("homekey Homekey", "focus off", "focus on", "focus off", "focus on");
         Assert.Contains("java: com.tj.sdk.TJHomeWatcherReceiver.UnregisterHomeKeyReceiver()", Out);
-        Assert.Contains("java: com.tj.sdk.TJFacebookAD.ShowInterstitial(id", Out);
+        Assert.Single(Regex.Matches(Out, "java: com.tj.sdk.TJFacebookAD.ShowInterstitial\\(id"));
+        Run("homekey ActivitySwitch", "focus off", "focus on");
+        Assert.Equal(2, Regex.Matches(Out, "java: com.tj.sdk.TJFacebookAD.ShowInterstitial\\(id").Count);
         bool rewarded = false;
         CallBackInfo info = new CallBackInfo();
         info.Add(TJVungle.ADResult.ShowSuccess.ToString(), () => rewarded = true);
