@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStub;
 using Xunit;
@@ -17,9 +16,10 @@ public class SdkTests : GameTest
         Assert.DoesNotContain("ShowInterstitial", Out);
         Run("homekey Homekey", "focus off", "focus on", "focus off", "focus on");
         Assert.Contains("java: com.tj.sdk.TJHomeWatcherReceiver.UnregisterHomeKeyReceiver()", Out);
-        Assert.Single(Regex.Matches(Out, "java: com.tj.sdk.TJFacebookAD.ShowInterstitial\\(id"));
+        const string interstitial = "java: com.tj.sdk.TJFacebookAD.ShowInterstitial(id";
+        Assert.Equal(1, Out.Split(interstitial).Length - 1);
         Run("homekey ActivitySwitch", "focus off", "focus on");
-        Assert.Equal(2, Regex.Matches(Out, "java: com.tj.sdk.TJFacebookAD.ShowInterstitial\\(id").Count);
+        Assert.Equal(2, Out.Split(interstitial).Length - 1);
         bool rewarded = false;
         CallBackInfo info = new CallBackInfo();
         info.Add(TJVungle.ADResult.ShowSuccess.ToString(), () => rewarded = true);
