@@ -42,7 +42,7 @@ public static class Host
         StringBuilder hex = new StringBuilder(2048 * 4);
         for (int i = 0; i < 2048; i++, pcmSample++)
         {
-            short sample = (short)(Engine.voice * short.MaxValue * Math.Sin(2 * Math.PI * 440 * pcmSample / 44100));
+            short sample = (short)(short.MaxValue * Engine.Sound(pcmSample));
             hex.Append(((byte)sample).ToString("x2")).Append(((byte)(sample >> 8)).ToString("x2"));
         }
         return hex.ToString();

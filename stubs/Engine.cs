@@ -28,6 +28,8 @@ namespace UnityStub
         public static RuntimePlatform platform = RuntimePlatform.WindowsEditor;
         /// <summary>Loudness of the sound the microphone hears, 0 (silence) to 1 (loudest).</summary>
         public static float voice;
+        /// <summary>The host's sound at a sample of a 44.1 kHz stream: a 440 Hz tone as loud as voice.</summary>
+        public static double Sound(long sample) { return voice * Math.Sin(2 * Math.PI * 440 * sample / 44100); }
         public static string scene;
         public static bool quit;
         /// <summary>Exceptions that scripts threw; Unity logs them and goes on, and so does this loop.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for Unity's rendering and sound parts, which only hold their state here (text, colour,
 // enabled, playing, volume), and for the devices: the microphone (delivering the host's sound) and
 // the web cameras (a back and a front one).
-using System;
 using UnityStub;
 
 namespace UnityEngine
@@ -48,7 +47,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { Engine.Print("sound: " + (clip == null ? "none" : clip.name)); }
     }
 
-    /// <summary>Records the host's sound (Engine.voice, a 440 Hz tone of that level) as time passes.</summary>
+    /// <summary>Records the host's sound (Engine.Sound) as time passes.</summary>
     public static class Microphone
     {
         const int Frequency = 44100;
@@ -74,7 +73,7 @@ namespace UnityEngine
             if (clip == null) return;
             for (due += seconds * Frequency; due >= 1; due--)
             {
-                clip.data[position] = Engine.voice * (float)Math.Sin(2 * Math.PI * 440 * written++ / Frequency);
+                clip.data[position] = (float)Engine.Sound(written++);
                 position = (position + 1) % clip.samples;
             }
         }
