@@ -28,7 +28,7 @@ public class PhoneCamera : MonoBehaviour, IPointerClickHandler
     void play()
     {
         WebCamDevice[] devices = WebCamTexture.devices;
-        string deviceName= devices[1].name ;
+        string deviceName= devices.Length > 1 ? devices[1].name : "";
         _webCam = new WebCamTexture(deviceName,640,480,12);
         imager.material.mainTexture = _webCam;
         _webCam.Play();

@@ -138,6 +138,7 @@ namespace UnityStub
             Physics.Reset();
             Microphone.End(null);
             AndroidJavaObject.payAnswer = "1";
+            WebCamTexture.cameras = 2;
             cn.sharerec.ShareREC.Reset();
             cn.sharesdk.unity3d.ShareSDK.Reset();
             Vungle.Reset();

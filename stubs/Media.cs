@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering and sound parts, which only hold their state here (text, colour,
 // enabled, playing, volume), and for the devices: the microphone (delivering the host's sound) and
-// the web cameras (a back and a front one).
+// the web cameras (a back and a front one, unless a test takes them away).
+using System.Linq;
 using UnityStub;
 
 namespace UnityEngine
@@ -86,9 +87,12 @@ namespace UnityEngine
 
     public class WebCamTexture : Texture
     {
+        /// <summary>How many of the phone's cameras there are, the back one first.</summary>
+        public static int cameras = 2;
+
         public static WebCamDevice[] devices
         {
-            get { return new[] { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front" } }; }
+            get { return new[] { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front" } }.Take(cameras).ToArray(); }
         }
 
         public string deviceName { get; private set; }
@@ -96,7 +100,8 @@ namespace UnityEngine
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
-            this.deviceName = deviceName;
+            // No name means the default camera, the first there is.
+            this.deviceName = deviceName == "" && devices.Length > 0 ? devices[0].name : deviceName;
             name = deviceName + " camera";
         }
 

@@ -169,13 +169,16 @@ public class PlayTests : GameTest
     }
 
     // Job 11: front camera preview
-    [Fact]
-    public void FrontCameraPreviewTogglesOnTap()
+    [Theory]
+    [InlineData(2, "front")]
+    [InlineData(1, "back")]
+    public void FrontCameraPreviewTogglesOnTap(int cameras, string device)
     {
+        WebCamTexture.cameras = cameras;
         Level(1);
         PhoneCamera phone = Find("PhoneCamera").GetComponent<PhoneCamera>();
         WebCamTexture cam = (WebCamTexture)phone.GetComponent<Image>().material.mainTexture;
-        Assert.Equal("front", cam.deviceName);
+        Assert.Equal(device, cam.deviceName);
         Assert.True(phone.IsOpen && cam.isPlaying);
         Run("click PhoneCamera");
         Assert.False(phone.IsOpen || cam.isPlaying);
