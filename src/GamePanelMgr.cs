@@ -202,8 +202,6 @@ public class GamePanelMgr : MonoBehaviour
         reviveCloseBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
         reviveWatchAdBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
         overRestartBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        // The restart button is added twice and removed twice below, so the counts stay balanced.
-        overRestartBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
         overShareBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
         overBackAdBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
         nextLevelBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
@@ -221,7 +219,6 @@ public class GamePanelMgr : MonoBehaviour
         reviveConfirmBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
         reviveCloseBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
         reviveWatchAdBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        overRestartBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
         overRestartBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
         overShareBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
         overBackAdBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);

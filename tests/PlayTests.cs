@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
@@ -114,6 +116,9 @@ public class PlayTests : GameTest
         Run("voice 0.1", "wait 1", "press PromitPanel No");
         Assert.Null(Find("nextLevelBtn"));
         Assert.NotNull(Find("overRestartBtn"));
+        // One tap on restart runs the restart once: the button has one click handler.
+        Delegate clicks = (Delegate)typeof(tk2dUIItem).GetField("OnClickUIItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<tk2dUIItem>("overRestartBtn"));
+        Assert.Single(clicks.GetInvocationList());
         Run("voice 0", "click overRestartBtn", "wait 1.5");
         Singleton<GameEvent>.Instance.overRun();
         Run("press PromitPanel No");
