@@ -76,12 +76,12 @@ public class MonsterMoveBase : MonoBehaviour
         moveSpeedY = Mathf.Abs(moveSpeedY);
        
         if(moveDirction == MoveDirection.leftRight||moveDirction == MoveDirection.left
-            ||moveDirction == MoveDirection.down||moveDirction == MoveDirection.leftDown
+            ||moveDirction == MoveDirection.leftDown
             ||moveDirction == MoveDirection.leftUp)
         {
             moveSpeed = -Mathf.Abs(moveSpeed);
         }
-        if (moveDirction == MoveDirection.leftDown || moveDirction == MoveDirection.rightDown
+        if (moveDirction == MoveDirection.down || moveDirction == MoveDirection.leftDown || moveDirction == MoveDirection.rightDown
             || moveDirction == MoveDirection.leftUp_RightDown)
         {
             moveSpeedY = -Mathf.Abs(moveSpeedY);

@@ -257,9 +257,10 @@ public class PlayTests : GameTest
     public void MonstersMoveTheirWayAndStopAtTheLimit()
     {
         Level(1);
-        MonsterMoveBase left = Monster(MoveDirection.left), rightUp = Monster(MoveDirection.rightUp), still = Monster(MoveDirection.stop);
+        MonsterMoveBase left = Monster(MoveDirection.left), rightUp = Monster(MoveDirection.rightUp), still = Monster(MoveDirection.stop), down = Monster(MoveDirection.down);
         Run("wait 3");
         Assert.Equal(new Vector3(2, 1.4f, 0), left.transform.position);
+        Assert.Equal(new Vector3(5, -1.6f, 0), down.transform.position);
         Vector3 moved = rightUp.transform.position - new Vector3(5, 1.4f, 0);
         Assert.Equal(3f, moved.magnitude, 3);
         Assert.Equal(moved.x * 0.5f, moved.y, 3);
