@@ -648,9 +648,8 @@ public class HeroCtrl : HeroBase
         }
         else
         {
-            // Above the band the target is 2.5, below the 3.4 reached at the band's top, so speed
-            // drops past the top.
-            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedLimit, moveDirection.y, moveDirection.z), ref tmp, speed);
+            // Above the band the target stays at the 3.4 reached at the band's top.
+            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedInit + moveSpeedLimit, moveDirection.y, moveDirection.z), ref tmp, speed);
         }
 
         if (volume < jumpMinStep)

@@ -20,6 +20,8 @@ public class PlayTests : GameTest
         Assert.InRange(Hero.transform.position.x, 1.5f, 3f);
         Assert.InRange(X("MainCamera"), Hero.transform.position.x - 0.1f, Hero.transform.position.x);
         Run("voice 0.6", "wait 0.3");
+        // Louder than the walking band keeps the top speed of the band, 0.9 + 2.5.
+        Assert.InRange(Hero.moveDirection.x, 3.3f, 3.4f);
         Assert.Equal(HeroBase.HeroState.jump, Hero.curState);
         Assert.Contains("sound: jumpClip", Out);
         Assert.InRange(Hero.progress.value, 0.04f, 0.1f);
