@@ -379,8 +379,11 @@ public class GamePanelMgr : MonoBehaviour
 
         Debug.Log(" 当前闯到关卡: " + GlobalData.curLevel);
 
-        // The level time is uploaded every time this panel opens, whatever the progress.
-        MonoSingleton<GameCenterMgr>.Instance.UploadLevelRanks(GlobalData.curLevel, TimeCtrl.instance.time);
+        // Only a finished level run uploads its time.
+        if (TimeCtrl.instance.progress == 100 && GlobalData.gameMode == GameModel.LEVEL)
+        {
+            MonoSingleton<GameCenterMgr>.Instance.UploadLevelRanks(GlobalData.curLevel, TimeCtrl.instance.time);
+        }
         if (ScreenRec.IsRecode)
         {
             ScreenRec.instance.StopRecoder();

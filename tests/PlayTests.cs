@@ -69,6 +69,7 @@ public class PlayTests : GameTest
         Singleton<GameEvent>.Instance.overRun();
         Run("press PromitPanel No");
         Assert.Equal("20.00s", Get<TextMesh>("finishTimeText").text);
+        Assert.DoesNotContain("SubmitScore", Out);
         Assert.NotNull(Find("overRestartBtn"));
         Assert.Null(Find("nextLevelBtn"));
     }
@@ -125,6 +126,7 @@ public class PlayTests : GameTest
         Singleton<GameEvent>.Instance.overRun();
         Run("press PromitPanel No");
         Assert.Equal("0%", Get<TextMesh>("finishTimeText").text);
+        Assert.Equal(1, Out.Split("SubmitScore").Length - 1);
         Assert.NotNull(Find("overRestartBtn"));
         Assert.DoesNotContain("ShowInterstitial", Out);
         Singleton<GameEvent>.Instance.overRun();
