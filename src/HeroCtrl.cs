@@ -349,7 +349,9 @@ public class HeroCtrl : HeroBase
 
                 break;
             case HeroState.die:
+                // StartWalk refreshes the progress bar where the hero fell; the walk then stops.
                 StartWalk();
+                StopWalk();
                 eye.SetSprite(eye_dieStr);
                 mouse.SetSprite(mouse_m);
 
