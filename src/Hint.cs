@@ -24,6 +24,7 @@ public class Hint : MonoBehaviour
 		hintText.text = msg;
 		// Activation must come first because Unity cannot start a coroutine on an inactive object.
 		base.gameObject.SetActive(true);
+		StopCoroutine("waitForDisplay");
 		// With autohide false the hint stays until hideHint is called.
 		if (autohide)
 		{
