@@ -140,7 +140,7 @@ public class ScreenRec : MonoBehaviour
 			count = 0;
 			double[] samples = new double[bytes.Length / 2];
 			int sampleIndex = 0;
-			for (int i = 0; i < samples.Length; i += 2)
+			for (int i = 0; i + 1 < bytes.Length; i += 2)
 			{
 				// Each sample is an Int16 read from two bytes in platform byte order.
 				samples[sampleIndex] = BitConverter.ToInt16(bytes, i);
