@@ -110,7 +110,7 @@ public class MonsterMoveBase : MonoBehaviour
 
     void CheckMove()
     {
-        if (moveSpeed == 0)
+        if (moveSpeed == 0 && moveSpeedY == 0)
         {
             return;
         }
