@@ -29,6 +29,8 @@ public class TJGooglePlay : MonoBehaviour {
 	}
 
 	public static void ShowLeaderboards(string id) {
+		if (_TJGooglePlay == null)
+			return;
 		_TJGooglePlay.Call("ShowLeaderboards", new object[1] { id });
 	}
 
