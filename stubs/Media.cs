@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             // No name means the default camera, the first there is.
             this.deviceName = deviceName == "" && devices.Length > 0 ? devices[0].name : deviceName;
-            name = deviceName + " camera";
+            name = this.deviceName + " camera";
         }
 
         public void Play() { isPlaying = true; }
