@@ -40,7 +40,7 @@ public class BGMove : MonoBehaviour
 			}
 			// Example: with the camera at x=10, fog at x=4.4 is 5.6 behind and moves to 3.7331
 			// right of its left neighbour.
-			if (wu[i].position.x - camera.position.x <= 0f - wuOffset)
+			if (wu[i].position.x - camera.position.x <= -wuOffset)
 			{
 				wu[i].position = wu[prev].position + Vector3.right * wuOffset2;
 			}
@@ -62,7 +62,7 @@ public class BGMove : MonoBehaviour
 				next = 0;
 			}
 			// Clouds use the same ring rule, with a 5 unit limit and 3.32 spacing.
-			if (yun[j].position.x - camera.position.x <= 0f - yunOffset)
+			if (yun[j].position.x - camera.position.x <= -yunOffset)
 			{
 				yun[j].position = yun[prev].position + Vector3.right * yunOffset2;
 			}

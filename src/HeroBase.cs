@@ -45,7 +45,7 @@ public class HeroBase : MonoBehaviour {
 
     protected Vector3 safePos;
     // *******************************函数****************************
-    protected HeroBase.HeroState CurState
+    protected HeroState CurState
     {
         get { return curState; }
 

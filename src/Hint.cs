@@ -16,14 +16,14 @@ public class Hint : MonoBehaviour
 	{
 		// The instance is set before hiding, so callers can reach it while inactive.
 		instance = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void hintMsg(string msg, bool autohide = true)
 	{
 		hintText.text = msg;
 		// Activation must come first because Unity cannot start a coroutine on an inactive object.
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		StopCoroutine("waitForDisplay");
 		// With autohide false the hint stays until hideHint is called.
 		if (autohide)
@@ -40,12 +40,12 @@ public class Hint : MonoBehaviour
 
 	public void hideHint()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private IEnumerator waitForDisplay()
 	{
 		yield return new WaitForSeconds(1f);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

@@ -18,12 +18,12 @@ public class PromitPanel : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void Promit(Action yes = null, Action no = null)
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		YesAct = yes;
 		NoAct = no;
 	}
@@ -35,7 +35,7 @@ public class PromitPanel : MonoBehaviour
 			YesAct();
 		}
 		// The panel hides only after the callback has run.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void No()
@@ -44,6 +44,6 @@ public class PromitPanel : MonoBehaviour
 		{
 			NoAct();
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

@@ -24,10 +24,10 @@ public class ScreenRec : MonoBehaviour
 	{
 		if (instance != null)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			return;
 		}
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		instance = this;
 	}
 
