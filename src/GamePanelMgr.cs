@@ -198,13 +198,13 @@ public class GamePanelMgr : MonoBehaviour
 
     void OnEnable()
     {
-        reviveConfirmBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        reviveCloseBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        reviveWatchAdBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        overRestartBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        overShareBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        overBackAdBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
-        nextLevelBtn.OnClickUIItem += new Action<tk2dUIItem>(BtnsClick);
+        reviveConfirmBtn.OnClickUIItem += BtnsClick;
+        reviveCloseBtn.OnClickUIItem += BtnsClick;
+        reviveWatchAdBtn.OnClickUIItem += BtnsClick;
+        overRestartBtn.OnClickUIItem += BtnsClick;
+        overShareBtn.OnClickUIItem += BtnsClick;
+        overBackAdBtn.OnClickUIItem += BtnsClick;
+        nextLevelBtn.OnClickUIItem += BtnsClick;
 
         Singleton<GameEvent>.Instance.HeroDie += HeroDie;
         Singleton<GameEvent>.Instance.Revive += Revive;
@@ -216,13 +216,13 @@ public class GamePanelMgr : MonoBehaviour
 
     void OnDisable()
     {
-        reviveConfirmBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        reviveCloseBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        reviveWatchAdBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        overRestartBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        overShareBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        overBackAdBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
-        nextLevelBtn.OnClickUIItem -= new Action<tk2dUIItem>(BtnsClick);
+        reviveConfirmBtn.OnClickUIItem -= BtnsClick;
+        reviveCloseBtn.OnClickUIItem -= BtnsClick;
+        reviveWatchAdBtn.OnClickUIItem -= BtnsClick;
+        overRestartBtn.OnClickUIItem -= BtnsClick;
+        overShareBtn.OnClickUIItem -= BtnsClick;
+        overBackAdBtn.OnClickUIItem -= BtnsClick;
+        nextLevelBtn.OnClickUIItem -= BtnsClick;
 
         Singleton<GameEvent>.Instance.HeroDie -= HeroDie;
         Singleton<GameEvent>.Instance.Revive -= Revive;

@@ -25,14 +25,14 @@ public class GameUICtrl : MonoBehaviour
 
     void OnEnable()
     {
-        backBtn.OnClick += new System.Action(BackBtnClick);
+        backBtn.OnClick += BackBtnClick;
         Singleton<GameEvent>.Instance.HeroDie += HeroDie;
         Singleton<GameEvent>.Instance.FinishRun += FinishRun;
     }
 
     void OnDisable()
     {
-        backBtn.OnClick -= new System.Action(BackBtnClick);
+        backBtn.OnClick -= BackBtnClick;
         Singleton<GameEvent>.Instance.HeroDie -= HeroDie;
         Singleton<GameEvent>.Instance.FinishRun -= FinishRun;
     }

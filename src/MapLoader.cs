@@ -66,7 +66,7 @@ public class MapLoader : MonoBehaviour
     /// </summary>
     void LoadMap()
     {
-        Debug.Log(("UISceneMgr.gameMode:" + GlobalData.gameMode));
+        Debug.Log("UISceneMgr.gameMode:" + GlobalData.gameMode);
         if (GlobalData.gameMode == GameModel.LEVEL)
         {
             CreateLevelMap();
@@ -87,7 +87,7 @@ public class MapLoader : MonoBehaviour
         // A level map is built only when no endless chunks exist.
         if (endlessChunkList.Count == 0)
         {
-            tempChunkObj = Instantiate(Resources.Load(string.Format("{0}/Level/Level_{1}", MapPath, (GlobalData.curLevel))) as GameObject, CreatePos, Quaternion.identity) as GameObject;
+            tempChunkObj = Instantiate(Resources.Load(string.Format("{0}/Level/Level_{1}", MapPath, GlobalData.curLevel)), CreatePos, Quaternion.identity) as GameObject;
             tempChunkObj.transform.SetParent( MapContent, false);
 
             // The total progress is the Finish tag's x minus 0.5. That tag must be unique in the
@@ -152,7 +152,7 @@ public class MapLoader : MonoBehaviour
     /// <param name="isFirst">是否第一个</param>
     private void CreateEndlessChunk(int index, bool isFirst = false)
     {
-        tempChunkObj = Instantiate(Resources.Load(string.Format("{0}/Endless/Chunk_{1}", MapPath, index)) as GameObject, CreatePos, Quaternion.identity) as GameObject;
+        tempChunkObj = Instantiate(Resources.Load(string.Format("{0}/Endless/Chunk_{1}", MapPath, index)), CreatePos, Quaternion.identity) as GameObject;
         tempChunkObj.transform.parent = MapContent;
         // The zero vector marks "no chunk yet", so the first chunk goes to x = -2.5. A chunk whose
         // End lands exactly on the origin would be treated as first again.

@@ -34,12 +34,12 @@ public class Monster_1 : MonsterMoveBase
 
     void OnEnable()
     {
-        GameEvent.Instance.Revive += new GameEvent.GameEvents(Revive);
+        GameEvent.Instance.Revive += Revive;
     }
 
     void OnDisable()
     {
-        GameEvent.Instance.Revive -= new GameEvent.GameEvents(Revive);
+        GameEvent.Instance.Revive -= Revive;
     }
 
     protected virtual void Revive()

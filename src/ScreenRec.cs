@@ -161,7 +161,7 @@ public class ScreenRec : MonoBehaviour
 			}
 			// Average dB minus 25, scaled by 3.3 and floored at 0, e.g. an average of 40 gives
 			// 49.5.
-			volume = (float)sum / (float)spectrum.Length - 25f;
+			volume = (float)sum / spectrum.Length - 25f;
 			volume *= 3.3f;
 			if (volume < 0f)
 			{

@@ -46,24 +46,24 @@ public class TimeCtrl : MonoBehaviour
         instance = this;
         if (GlobalData.gameMode == GameModel.TIME_ATTACK)
         {
-            modeText.text = ("Time");
+            modeText.text = "Time";
         }
         else if (GlobalData.gameMode == GameModel.ENDLESS)
         {
-            modeText.text = ("Dis");
+            modeText.text = "Dis";
         }
     }
 
     void OnEnable()
     {
-        GameEvent.Instance.FinishRun += new GameEvent.GameEvents(FinishRun);
-        GameEvent.Instance.OverRun += new GameEvent.GameEvents(OverRun);
+        GameEvent.Instance.FinishRun += FinishRun;
+        GameEvent.Instance.OverRun += OverRun;
     }
 
     void OnDisable()
     {
-        GameEvent.Instance.FinishRun -= new GameEvent.GameEvents(FinishRun);
-        GameEvent.Instance.OverRun -= new GameEvent.GameEvents(OverRun);
+        GameEvent.Instance.FinishRun -= FinishRun;
+        GameEvent.Instance.OverRun -= OverRun;
     }
     // Update is called once per frame
     void Update()
@@ -73,11 +73,11 @@ public class TimeCtrl : MonoBehaviour
             if (GlobalData.gameMode == GameModel.TIME_ATTACK)
             {
                 time += Time.deltaTime;
-                timeText.text = (time.ToString("0.000"));
+                timeText.text = time.ToString("0.000");
             }
             else if (GlobalData.gameMode == GameModel.ENDLESS)
             {
-                timeText.text = (distance.ToString("0.00"));
+                timeText.text = distance.ToString("0.00");
             }
         }
     }
