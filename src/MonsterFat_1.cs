@@ -18,7 +18,7 @@ public class MonsterFat_1 : MonoBehaviour
 	/// need num entries.
 	/// </summary>
 	float[] pos = new float[] { 0, 1.4f, 2.8f};
-	GameObject[] monsterTmps = new GameObject[3];
+	GameObject[] monsterTmps = new GameObject[num];
 
 	private void OnEnable()
 	{
