@@ -4,8 +4,8 @@ public class AnchorController : MonoBehaviour
 {
     void Awake()
     {
-        tk2dCamera SMainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<tk2dCamera>();
-        GetComponent<tk2dCameraAnchor>().SetCamera(SMainCamera);
+        tk2dCamera mainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<tk2dCamera>();
+        GetComponent<tk2dCameraAnchor>().SetCamera(mainCamera);
     }
 
 }

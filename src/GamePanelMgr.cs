@@ -539,13 +539,13 @@ public class GamePanelMgr : MonoBehaviour
     {
         ShareVideoPanel.SetActive(false);
         ShareInputPanel.SetActive(false);
-        ShareContent content_ = new ShareContent();
-        content_.SetText(content);
-        content_.SetTitle(content);
-        content_.SetShareType(6);
+        ShareContent shareContent = new ShareContent();
+        shareContent.SetText(content);
+        shareContent.SetTitle(content);
+        shareContent.SetShareType(6);
         // Shares the newest recorded video; the list must not be empty.
-        content_.SetVideoPath(ShareRECImpl.GetLocalVideoPath(ShareRECImpl.ListLocalVideos()[ShareRECImpl.ListLocalVideos().Length - 1]));
-        ShareSDK.Instance.ShareContent(platformType, content_);
+        shareContent.SetVideoPath(ShareRECImpl.GetLocalVideoPath(ShareRECImpl.ListLocalVideos()[ShareRECImpl.ListLocalVideos().Length - 1]));
+        ShareSDK.Instance.ShareContent(platformType, shareContent);
         overRestartBtn.enabled = true;
         overShareBtn.enabled = true;
         overBackAdBtn.enabled = true;

@@ -28,8 +28,8 @@ public class GameSoundMgr : MonoBehaviour
         {
             if(instance == null)
             {
-                GameObject prefab = Instantiate(Resources.Load("SoundMgr")) as GameObject;
-                instance = prefab.GetComponent<GameSoundMgr>();
+                GameObject soundObj = Instantiate(Resources.Load("SoundMgr")) as GameObject;
+                instance = soundObj.GetComponent<GameSoundMgr>();
                 DontDestroyOnLoad(instance.gameObject);
             }
             return instance;

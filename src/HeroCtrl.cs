@@ -63,7 +63,7 @@ public class HeroCtrl : HeroBase
     #endregion
 
     #region 玩家控制骨骼点变量
-    Vector3 tmp;
+    Vector3 smoothVelocity;
 
     private bool isInMoveFoor = false;
 
@@ -98,8 +98,8 @@ public class HeroCtrl : HeroBase
     float moveSpeedInit = 0.9f;
     float moveSpeedLimit = 2.5f;
     float jumpSpeedDowmLimit = -2.8f;
-    /// <summary>偏移速度</summary>
-    float speed = 0.07f;
+    /// <summary>平滑时间</summary>
+    float smoothTime = 0.07f;
 
     /// <summary>高于黄色底线的偏移值</summary>
     float moveMinStep { get { return (0.5f - lingmin) * 3 + _moveMinStep; } }
@@ -391,14 +391,14 @@ public class HeroCtrl : HeroBase
     IEnumerator walk()
     {
         // The 4 frames at 0.08 s make one stride cycle of 0.32 s.
-        float offset = 0.08f;
+        float frameTime = 0.08f;
         while (true)
         {
             for (int i = 0; i < body_run_Strs.Length; i++)
             {
                 body.SetSprite(body_run_Strs[i]);
 
-                yield return new WaitForSeconds(offset);
+                yield return new WaitForSeconds(frameTime);
             }
         }
     }
@@ -640,18 +640,18 @@ public class HeroCtrl : HeroBase
         // A volume exactly at moveMinStep or moveMaxStep falls through to full speed.
         if (volume < moveMinStep)
         {
-            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(0, moveDirection.y, moveDirection.z), ref tmp, speed);
+            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(0, moveDirection.y, moveDirection.z), ref smoothVelocity, smoothTime);
         }
         else if (volume > moveMinStep && volume < moveMaxStep)
         {
             // The target speed is linear in volume. At bar 0.5 a volume of 27.5 gives 0.9 +
             // 0.5*2.5 = 2.15.
-            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedInit + (volume - moveMinStep) / (moveMaxStep - moveMinStep) * moveSpeedLimit, moveDirection.y, moveDirection.z), ref tmp, speed);
+            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedInit + (volume - moveMinStep) / (moveMaxStep - moveMinStep) * moveSpeedLimit, moveDirection.y, moveDirection.z), ref smoothVelocity, smoothTime);
         }
         else
         {
             // Above the band the target stays at the 3.4 reached at the band's top.
-            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedInit + moveSpeedLimit, moveDirection.y, moveDirection.z), ref tmp, speed);
+            moveDirection = Vector3.SmoothDamp(moveDirection, new Vector3(moveSpeedInit + moveSpeedLimit, moveDirection.y, moveDirection.z), ref smoothVelocity, smoothTime);
         }
 
         if (volume < jumpMinStep)
