@@ -7,7 +7,7 @@ public class MenuTests : GameTest
 {
     static bool Locked(int index) { return Get<tk2dSprite>("levelLockSprites" + index).GetComponent<Renderer>().enabled; }
 
-    // Job 1: menu
+    // Menu
     [Fact]
     public void StartHintFadesThenUnlockedLevelsOpen()
     {
@@ -43,7 +43,7 @@ public class MenuTests : GameTest
         Assert.True(Engine.quit);
     }
 
-    // Job 2: shop
+    // Shop
     [Fact]
     public void BuyingAsksForPaymentAndUnpaidFails()
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +11,7 @@ public class PlayTests : GameTest
 {
     static float X(string name) { return Find(name).transform.position.x; }
 
-    // Job 3: level play by voice
+    // Level play by voice
     [Fact]
     public void VoiceWalksTheHeroAndTheCameraFollows()
     {
@@ -53,7 +54,7 @@ public class PlayTests : GameTest
         Assert.All(bg.wu.Concat(bg.yun), t => Assert.InRange(t.position.x - 6, -5.6f, 5.6f));
     }
 
-    // Job 4: endless
+    // Endless
     [Fact]
     public void EndlessAddsChunksAsTheCameraNearsTheEnd()
     {
@@ -92,7 +93,7 @@ public class PlayTests : GameTest
         for (int i = 2; i < chunks.Length; i++) Assert.True(chunks[i] != chunks[i - 1] && chunks[i] != chunks[i - 2]);
     }
 
-    // Job 6: finish
+    // Finish
     [Fact]
     public void FinishShowsTheFinishPanelUnlocksAndUploads()
     {
@@ -135,7 +136,7 @@ public class PlayTests : GameTest
         Assert.Equal("UIScene", Engine.scene);
     }
 
-    // Job 7: first-play tutorial
+    // First-play tutorial
     [Fact]
     public void TutorialFreezesTimeUntilTapsAndWalking()
     {
@@ -157,7 +158,7 @@ public class PlayTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
-    // Job 10: pause menu
+    // Pause menu
     [Fact]
     public void PauseContinueRestartAndBack()
     {
@@ -177,7 +178,7 @@ public class PlayTests : GameTest
         Assert.Equal("UIScene", Engine.scene);
     }
 
-    // Job 11: front camera preview
+    // Front camera preview
     [Theory]
     [InlineData(2, "front")]
     [InlineData(1, "back")]
@@ -196,7 +197,7 @@ public class PlayTests : GameTest
         Assert.True(phone.IsOpen && cam.isPlaying);
     }
 
-    // Job 12: level objects
+    // Level objects
     [Fact]
     public void LevelObjectsCarryFallMoveAnimateAndThrow()
     {
@@ -205,7 +206,7 @@ public class PlayTests : GameTest
         Run("wait 0.1");
         Assert.Equal("MoveFloor", Hero.transform.parent.name);
         float onFloor = Hero.transform.position.x;
-        System.Collections.Generic.HashSet<string> frames = new System.Collections.Generic.HashSet<string>();
+        HashSet<string> frames = new HashSet<string>();
         for (int i = 0; i < 15; i++)
         {
             Run("wait 0.1");
@@ -218,9 +219,9 @@ public class PlayTests : GameTest
         for (int i = 0; i < 50; i++)
         {
             Run("wait 0.1");
-            bigLeft = System.Math.Min(bigLeft, X("BigMonster"));
-            bigRight = System.Math.Max(bigRight, X("BigMonster"));
-            if (Find("Weapon(Clone)") != null) weaponLeft = System.Math.Min(weaponLeft, X("Weapon(Clone)"));
+            bigLeft = Math.Min(bigLeft, X("BigMonster"));
+            bigRight = Math.Max(bigRight, X("BigMonster"));
+            if (Find("Weapon(Clone)") != null) weaponLeft = Math.Min(weaponLeft, X("Weapon(Clone)"));
         }
         Assert.Equal(23f, X("Monster_1"), 2);
         Transform birth = Find("birthPos").transform;
@@ -239,8 +240,8 @@ public class PlayTests : GameTest
         for (int i = 0; i < 90; i++)
         {
             Run("wait 0.05");
-            low = System.Math.Min(low, swing.transform.position.x);
-            high = System.Math.Max(high, swing.transform.position.x);
+            low = Math.Min(low, swing.transform.position.x);
+            high = Math.Max(high, swing.transform.position.x);
         }
         Assert.InRange(low, -1.2f, -0.9f);
         Assert.InRange(high, 0.9f, 1.2f);
@@ -300,7 +301,7 @@ public class PlayTests : GameTest
         Assert.Equal(new Vector3(2.8f, 0, 0), birth.GetChild(2).localPosition);
     }
 
-    // Job 13: sound
+    // Sound
     [Fact]
     public void MusicFadesInAndOutWithButtonSounds()
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 public class RecordingTests : GameTest
 {
-    // Job 8: screen recording
+    // Screen recording
     [Fact]
     public void LaterPlaysRecordAndTheVoiceReachesTheHeroThroughTheRecorder()
     {
@@ -72,7 +72,7 @@ public class RecordingTests : GameTest
         Assert.False(mic.IsRecording);
     }
 
-    // Job 9: sharing
+    // Sharing
     [Fact]
     public void AKeptVideoIsSharedEveryWay()
     {

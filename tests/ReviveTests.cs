@@ -3,7 +3,7 @@ using Xunit;
 
 public class ReviveTests : GameTest
 {
-    // Job 5: death and revive
+    // Death and revive
     [Fact]
     public void DieBoxKillsAndTheFreeReviveReturnsToTheLastPointPassed()
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 public class SdkTests : GameTest
 {
-    // Job 14: SDK bridge
+    // SDK bridge
     [Fact]
     public void SdkStartsAndShowsAnInterstitialOnResumeAfterTheHomeKey()
     {
@@ -74,7 +74,7 @@ public class SdkTests : GameTest
         Assert.DoesNotContain("vungle", Out);
     }
 
-    // Job 15: helpers that jobs rest on
+    // Helpers: events, singletons, timer, button colours, camera anchor
     [Fact]
     public void HelpersEventsSingletonsTimerButtonsAndAnchor()
     {
